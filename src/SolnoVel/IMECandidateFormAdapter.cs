@@ -35,7 +35,7 @@ namespace SolnoVel
             }
         }
 
-        private IMECandidateForm1D m_1DForm;
+        private IMEMapCodeForm m_1DForm;
 
         /// <summary>
         /// For 2D symbol table
@@ -64,7 +64,7 @@ namespace SolnoVel
         public IMECandidateFormAdapter()
         {
             InitializeComponent();
-            m_1DForm = new IMECandidateForm1D(this);
+            m_1DForm = new IMEMapCodeForm();
             System.Windows.Forms.Application.EnableVisualStyles();
         }
 
@@ -108,14 +108,12 @@ namespace SolnoVel
         {
             if (m_2DForm == null)
             {
-                m_2DForm = new IMETableForm2D(m_tableType, this);
+                m_2DForm = new IMETableForm2D(this);
             }
 
-            // The form is created once and reused, so the table type is applied again on every
-            // show.
-            m_2DForm.SetTableType(m_tableType);
-            m_2DForm.Append(m_candidates, m_front, m_rear,
-                m_currentCandiIndex, newCandidates.currentIndex, newCandidates.currentPage);
+            // The form is created once and reused, so the current page is handed on again on
+            // every show.
+            m_2DForm.SetCandidates(newCandidates);
             m_2DForm.Show();
         }
 
@@ -360,12 +358,10 @@ namespace SolnoVel
                     // vertical
                     if (m_2DForm == null)
                     {
-                        m_2DForm = new IMETableForm2D(m_tableType, this);
+                        m_2DForm = new IMETableForm2D(this);
                     }
-                    
-                    m_2DForm.SetTableType(m_tableType);
-                    m_2DForm.Append(m_candidates, m_front, m_rear,
-                        m_currentCandiIndex, newCandidates.currentPage, newCandidates.totalPages);
+
+                    m_2DForm.SetCandidates(newCandidates);
                     m_2DForm.Show();
                     break;
             }
@@ -408,7 +404,7 @@ namespace SolnoVel
         #region Appearance Setting Functions
         private void GetXmlAppearanceSetting()
         {
-            m_imeAppearanceSize = GoingKernel.Config.GetValue(
+            m_imeAppearanceSize = GoingKernel.Instance.Config.GetValue(
                 "AppearanceSetting", //section
                 "imeTableSize", //keyID
                 1); //default

@@ -56,7 +56,7 @@ namespace SolnoVel
 		} 
 		#endregion
 
-		CandidateView cv = new CandidateView (CandidateViewConfig.IQT_Default_Config);
+		CandidateView cv = new CandidateView (CandidateViewConfig.MELDANO_Default_Config);
 		
 		public IMEMapCodeForm()
 		{			
@@ -108,6 +108,7 @@ namespace SolnoVel
 		public void SetHighlightIndex (int idx)
 		{
 			cv.HighlightedIndex = idx;
+			Invalidate();
 		}
 		public Candidates CandidateInfo ()
 		{

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Drawing;
 using Microsoft.Win32;
-using GOIME_CLR40;
 using GOING;
 using Go9Resources;
 using System.Threading;
@@ -1079,12 +1078,20 @@ namespace SolnoVel
                         if (tempInputMethodInfo.MenuHotKey != "") displayName = "(&" + tempInputMethodInfo.MenuHotKey + ") ";
                         displayName += tempInputMethodInfo.DisplayName + "\t" + tempInputMethodInfo.DisplayCtrlHotKey;
                         this.m_inputMethodDisplayNameMapping.Add(displayName, tempInputMethodInfo);
+                        this.m_cmModule.MenuItems.Add(displayName, menuItemModule_Click);
                     }
                 }
                 this.m_btInputMethodType.ContextMenu.Show(this.m_btInputMethodType, new Point(0, this.m_btInputMethodType.Bottom));
             } catch {
             }
         }
+        private void menuItemModule_Click(object sender, EventArgs e) {
+            InputMethodInfo inputMethodInfo;
+            if (this.m_inputMethodDisplayNameMapping.TryGetValue(((MenuItem)sender).Text, out inputMethodInfo)) {
+                this.m_goingKernel.ClrClient.switchInputMethodByIdentifier(inputMethodInfo.Identifier);
+            }
+        }
+
         private void m_btTTSDoc_MouseUp(object sender, MouseEventArgs e) {
             string stuffInClipboard = ClipboardHandler.GetClipboardText(this.Handle).Trim();
             if (!string.IsNullOrEmpty(stuffInClipboard)) {

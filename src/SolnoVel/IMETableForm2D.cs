@@ -63,7 +63,7 @@ namespace SolnoVel
         private Label lblPageInfo;
         private Panel panel2;
         private Panel panel3;
-        private IMESimpListView imeListView1;
+        private GOWListView imeListView1;
         private Label lblOtherMessage;
         private Label lblFocusManipulation;
 
@@ -81,11 +81,11 @@ namespace SolnoVel
             remove { this.VisibleChanged -= value; }
         }
 
-        public IMETableForm2D(IMECandidateFormController parent) : this(parent, GoingKernel.Instance)
+        public IMETableForm2D(IMECandidateFormAdapter parent) : this(parent, GoingKernel.Instance)
         {
         }
 
-        public IMETableForm2D(IMECandidateFormController parent, GoingKernel goingKernel)
+        public IMETableForm2D(IMECandidateFormAdapter parent, GoingKernel goingKernel)
         {
             m_goingKernel = goingKernel;
             EnableDumpingTestingData("symbolWindow");
@@ -616,7 +616,7 @@ namespace SolnoVel
             this.lblPageInfo = new Label();
             this.panel2 = new Panel();
             this.panel3 = new Panel();
-            this.imeListView1 = new IMESimpListView();
+            this.imeListView1 = new GOWListView();
             this.panel1.SuspendLayout();
             this.panel4.SuspendLayout();
             this.panel2.SuspendLayout();
@@ -766,7 +766,7 @@ namespace SolnoVel
             this.imeListView1.TabIndex = 0;
             this.imeListView1.UseCompatibleStateImageBehavior = false;
             this.imeListView1.View = View.Details;
-            this.imeListView1.Candidate2DMouseUp += new MouseEventHandler(this.m2DForm_MouseUp);
+            this.imeListView1.CandidateMouseUp += new MouseEventHandler(this.m2DForm_MouseUp);
             // 
             // IMETableForm2D
             // 

@@ -6,6 +6,10 @@ namespace SolnoVel
     public class InputMethodInfo
     {
         public bool IsEnglishInputMethod = false;
+        /// <summary>
+        /// Set by the engine for an input method that offers the short-code modes.
+        /// </summary>
+        public bool EnableShortCodeIcon = false;
 
         /// <summary>
         /// For example, OVIMTobacco-bpmf, OVIMEnglishTyping, OVIMFalcon etc.

@@ -1,4 +1,3 @@
-using WelvaVel;
 
 namespace SolnoVel
 	{

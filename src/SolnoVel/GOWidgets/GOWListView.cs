@@ -14,6 +14,7 @@ namespace SolnoVel.GOWidgets
         private System.Windows.Forms.MouseEventHandler CandidateMouseUpEvent;
         private System.ComponentModel.IContainer components;
         private int m_rowHeight = 25;
+        private bool m_isLButtonUpHandled;
         
         public GOWListView()
         {
@@ -76,6 +77,7 @@ namespace SolnoVel.GOWidgets
                     iLow = location.ToInt32() & 0xffff;
                     iHigh = (int)((int)m.LParam) >> 16;                            
                     MouseEventArgs mea = new MouseEventArgs(MouseButtons.Left, 1, iLow, iHigh, 0);
+                    m_isLButtonUpHandled = true;
                     if (CandidateMouseUpEvent != null)
                     {
                         CandidateMouseUpEvent(this, mea);
@@ -87,6 +89,20 @@ namespace SolnoVel.GOWidgets
             base.WndProc(ref m);
         }
         
+        /// <summary>
+        /// Where the button-up message never reaches WndProc (Mono hands it to an inner item
+        /// control), the MouseUp event carries the click instead, so each click is told once.
+        /// </summary>
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left && !m_isLButtonUpHandled && CandidateMouseUpEvent != null)
+            {
+                CandidateMouseUpEvent(this, e);
+            }
+            m_isLButtonUpHandled = false;
+            base.OnMouseUp(e);
+        }
+
         public void Show()
         {
             // Reparents to the desktop and shows without activation, so focus stays where the user
