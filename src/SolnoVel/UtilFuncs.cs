@@ -41,6 +41,8 @@ namespace SolnoVel
         {
             GoingKernel.Instance.DumpTestingDataEvent += keyValues =>
             {
+                if (control.IsDisposed)
+                    return;
                 Point screenPoint = control.PointToScreen(new Point(0, 0));
                 keyValues[name] = string.Format("{0},{1},{2},{3},{4},{5}", control.Handle, screenPoint.X, screenPoint.Y,
                     control.Width, control.Height, control.Visible);
