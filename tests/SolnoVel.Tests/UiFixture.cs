@@ -25,6 +25,12 @@ namespace SolnoVel.Tests
             Directory.CreateDirectory(Home);
             Environment.SetEnvironmentVariable("HOME", Home);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Home, ".config"));
+            // Mono reads HOME once at start-up and keeps the user registry under it, so the
+            // registry's folder is pointed at the new HOME directly.
+            Type keyHandler = typeof(Microsoft.Win32.RegistryKey).Assembly.GetType("Microsoft.Win32.KeyHandler");
+            if (keyHandler != null)
+                keyHandler.GetField("user_store", BindingFlags.Static | BindingFlags.NonPublic)
+                    .SetValue(null, Path.Combine(Home, ".mono", "registry"));
             GoingKernel.Instance.Init(AppDomain.CurrentDomain.BaseDirectory, UserDataDir, null);
         }
 
@@ -143,6 +149,22 @@ namespace SolnoVel.Tests
         public static void WhileModal(Control owner, Action action)
         {
             owner.BeginInvoke((MethodInvoker)(() => action()));
+        }
+
+        /// <summary>
+        /// The program keeps one table for its whole life, so the table never leaves the kernel's
+        /// dump event; a test that made one disposes it on its own thread and takes it out.
+        /// </summary>
+        public static void DisposeTable(IMECandidateFormAdapter adapter)
+        {
+            IMETableForm2D table = adapter.TwoDForm;
+            FieldInfo field = typeof(GoingKernel).GetField("DumpTestingDataEvent", BindingFlags.Instance | BindingFlags.NonPublic);
+            Delegate handlers = (Delegate)field.GetValue(GoingKernel.Instance);
+            foreach (Delegate handler in handlers.GetInvocationList())
+                if (handler.Target == table)
+                    handlers = Delegate.Remove(handlers, handler);
+            field.SetValue(GoingKernel.Instance, handlers);
+            table.Dispose();
         }
 
         /// <summary>
