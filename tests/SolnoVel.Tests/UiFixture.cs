@@ -143,8 +143,8 @@ namespace SolnoVel.Tests
         }
 
         /// <summary>
-        /// Runs the action inside the modal loop of a menu or dialog that the next call opens, then
-        /// closes every menu window still open.
+        /// Runs the action inside the modal loop of the menu or dialog that the next call opens; the
+        /// action must close it.
         /// </summary>
         public static void WhileModal(Control owner, Action action)
         {
