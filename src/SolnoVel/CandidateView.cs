@@ -91,11 +91,13 @@ namespace SolnoVel
 			int pad = 2 * cvc.Padding;
 			Size indexSize = Size.Empty;
 			Size termSize = Size.Empty;
+			Size[] termSizes = new Size[count];
 			for (int i = 0; i < count; i++)
 			{
 				if (candidates.containsIndexRegion && i < candidates.index.Count)
 					indexSize = MaxSize(indexSize, Measure(candidates.index[i]));
-				termSize = MaxSize(termSize, Measure(candidates.candidateTerm[i]));
+				termSizes[i] = Measure(candidates.candidateTerm[i]);
+				termSize = MaxSize(termSize, termSizes[i]);
 			}
 			int indexWidth = candidates.containsIndexRegion ? indexSize.Width + pad : 0;
 			int rowHeight = Math.Max(indexSize.Height, termSize.Height) + pad;
@@ -103,7 +105,7 @@ namespace SolnoVel
 			int x = 0, y = 0;
 			for (int i = 0; i < count; i++)
 			{
-				int termWidth = (m_isVerticalMode ? termSize.Width : Measure(candidates.candidateTerm[i]).Width) + pad;
+				int termWidth = (m_isVerticalMode ? termSize.Width : termSizes[i].Width) + pad;
 				result.IndexRegion.Add(new Rectangle(x, y, indexWidth, rowHeight));
 				result.CandidateRegion.Add(new Rectangle(x + indexWidth, y, termWidth, rowHeight));
 				result.RowRegion.Add(new Rectangle(x, y, indexWidth + termWidth, rowHeight));
