@@ -219,12 +219,14 @@ namespace ImeEngine
             IMEStatusForm statusForm = new IMEStatusForm();
             statusForm.SetGOImeClientClrWrapper(engine);
             statusForm.Initialize();
-            statusForm.RequestSetLocation(0, 0);
-            statusForm.Show();
             engine.Adapter = new IMECandidateFormAdapter();
 
+            // The bar is laid out on the active-module change, so its first place is worked out
+            // from its laid-out size.
             kernel.FireKernelInitializedEvent();
             kernel.FireActiveModuleChangedEvent(Math.Max(0, inputMethods.FindIndex(info => info.Identifier == kernel.SuggestedInputMethodId)));
+            statusForm.RequestSetLocation(0, 0);
+            statusForm.Show();
 
             Thread reader = new Thread(() =>
             {

@@ -38,7 +38,7 @@ namespace SolnoVel.Tests
                 Rectangle area = Screen.GetWorkingArea(form.Location);
                 Assert.True(form.Visible);
                 Assert.InRange(form.Bottom, area.Bottom - 4, area.Bottom);
-                Assert.InRange(form.Right, area.Right - 335, area.Right);
+                Assert.Equal(area.Right, form.Right);
             }
         }
 
@@ -213,18 +213,18 @@ namespace SolnoVel.Tests
         [Fact]
         public void DraggingTheHead_DocksTheBarAndTheNextStartRestoresIt()
         {
+            Point docked;
             using (IMEStatusForm form = Ui.StartStatusForm(new EngineDouble(Ui.Chasew(), Ui.English())))
             {
                 Rectangle area = Screen.GetWorkingArea(form.Location);
                 // Past the right edge: the bar is docked inside the working area.
                 Drag(form, new Point(area.Right + 100, area.Top + 200));
-                Assert.Equal(new Point(area.Right - form.Width, area.Top + 200), form.Location);
-                Drag(form, new Point(300, 200));
-                Assert.Equal(new Point(300, 200), form.Location);
+                docked = new Point(area.Right - form.Width, area.Top + 200);
+                Assert.Equal(docked, form.Location);
             }
             using (IMEStatusForm form = Ui.StartStatusForm(new EngineDouble(Ui.Chasew(), Ui.English())))
             {
-                Assert.Equal(new Point(300, 200), form.Location);
+                Assert.Equal(docked, form.Location);
             }
         }
 

@@ -115,10 +115,10 @@ namespace SolnoVel.Tests
             IMEStatusForm form = new IMEStatusForm();
             form.SetGOImeClientClrWrapper(engine);
             form.Initialize();
-            form.RequestSetLocation(0, 0);
-            form.Show();
             GoingKernel.Instance.FireKernelInitializedEvent();
             GoingKernel.Instance.FireActiveModuleChangedEvent(0);
+            form.RequestSetLocation(0, 0);
+            form.Show();
             return form;
         }
 
