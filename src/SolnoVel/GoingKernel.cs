@@ -6,7 +6,6 @@ using System.Text;
 using CSharpShareCode;
 using GOING;
 using OVPreferences;
-using XmlConfigHandlerFactory;
 
 namespace SolnoVel
 {
@@ -81,7 +80,7 @@ namespace SolnoVel
 
         public string SuggestedInputMethodId
         {
-            get { return m_config.GetValue(ModuleNames.GlobalSetting, "defaultInputMethod", ""); }
+            get { return m_config.defaultInputMethod; }
         }
 
         public void Init(string installDir, string userDataDir, Dictionary<string, Dictionary<string, string>> configs)
