@@ -32,13 +32,13 @@ namespace CSharpShareCode {
 
 
         public void ThreadProc() {
+            IntPtr hKey = IntPtr.Zero;
             try {
-                IntPtr hKey;
                 WaitHandle[] eventHandles = { eventNotify };
 
                 // Opens the subkey relative to the predefined root named by m_hKey; only the four
                 // roots in RegistryHKEY are accepted, any other key throws and ends the thread
-                // silently.
+                // with the error logged.
                 GOING.Win32.RegOpenKeyEx(new IntPtr((int)(long)this.Convert2RegistryHKEY(this.m_hKey)), this.m_subKey, 0, (int)(RegistryRights.ReadPermissions | RegistryRights.QueryValues | RegistryRights.Notify), out hKey);
                 while (!this.m_abort) {
                     // The notification is one-shot, so it is re-armed on every pass; asynchronous
@@ -51,10 +51,13 @@ namespace CSharpShareCode {
                             this.m_notify(this.m_hKey.Name + "\\" + this.m_subKey);
                     }
                 }
+            }
+            catch (Exception exp) {
+                FileLogController.WriteToErrLog("RegNotifyState.ThreadProc", exp);
+            }
+            finally {
                 if (!hKey.Equals(IntPtr.Zero))
                     GOING.Win32.RegCloseKey(hKey);
-            }
-            catch (Exception) {
             }
         }
 

@@ -66,7 +66,7 @@ namespace GOING
 
     public enum WndInsertAfter : uint
     {
-        HWND_TOPMOST = (uint)0xFFFF,
+        HWND_TOPMOST = (uint)0xFFFFFFFF,
         HWND_TOP = (uint)0
     }
 

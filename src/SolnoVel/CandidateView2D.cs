@@ -296,12 +296,14 @@ namespace SolnoVel {
 			}
 
             // The frame width is taken from row 0, which spans from the type cell to the right
-            // edge of the next button.
-            result.FrameRegion.Width = result.RowRegion[0].Width;
-            // The frame height is one padded row height times the candidate rows plus one, to
-            // include the header row. This assumes every row is as tall as row 0, and RowRegion
-            // must not be empty here.
-            result.FrameRegion.Height = result.RowRegion[0].Height * (result.RowRegion.Count + 1);
+            // edge of the next button. A page with no rows keeps an empty frame.
+            if (result.RowRegion.Count > 0)
+            {
+                result.FrameRegion.Width = result.RowRegion[0].Width;
+                // The frame height is one padded row height times the candidate rows plus one, to
+                // include the header row. This assumes every row is as tall as row 0.
+                result.FrameRegion.Height = result.RowRegion[0].Height * (result.RowRegion.Count + 1);
+            }
 
             return result;
         }
@@ -343,6 +345,36 @@ namespace SolnoVel {
             List<Rectangle> candidateRegions = layout.CandidateRegion;
 
 
+            //Draw gCandidate backgrouds.
+            //Header Region
+            for (int i = 0; i < headerRegions.Count; i++)
+            {
+                g.DrawRectangle(cvc.FrameRegion, headerRegions[i]);
+                g.FillRectangle(cvc.FillCandidateBrush, headerRegions[i]);
+            }
+            //Candidates Region
+            for (int i = 0; i < headerCandidateRegions.Count; i++)
+            {
+                g.DrawRectangle(cvc.FrameRegion, headerCandidateRegions[i]);
+                g.FillRectangle(cvc.FillCandidateBrush, headerCandidateRegions[i]);
+
+                g.DrawRectangle(cvc.FrameRegion, layout.PageBackRegion[i]);
+                g.FillRectangle(cvc.FillCandidateBrush, layout.PageBackRegion[i]);
+
+                g.DrawRectangle(cvc.FrameRegion, layout.PageNextRegion[i]);
+                g.FillRectangle(cvc.FillCandidateBrush, layout.PageNextRegion[i]);
+
+                g.DrawRectangle(cvc.FrameRow, layout.RowRegion[i]);
+
+                
+            }
+
+            for (int i = 0; i < candidateRegions.Count; i++)
+            {
+                g.DrawRectangle(cvc.FrameRegion, candidateRegions[i]);
+                g.FillRectangle(cvc.FillCandidateBrush, candidateRegions[i]);
+            }
+
             // Draw Highlighted Rectangle
             if (HighlightedRowIndex > -1 && (enableRowHighlight || candidates.isAlwaysHighlight))
             {
@@ -373,36 +405,6 @@ namespace SolnoVel {
 							break;
                 	}
                 }
-            }
-
-            //Draw gCandidate backgrouds.
-            //Header Region
-            for (int i = 0; i < headerRegions.Count; i++)
-            {
-                g.DrawRectangle(cvc.FrameRegion, headerRegions[i]);
-                g.FillRectangle(cvc.FillCandidateBrush, headerRegions[i]);
-            }
-            //Candidates Region
-            for (int i = 0; i < headerCandidateRegions.Count; i++)
-            {
-                g.DrawRectangle(cvc.FrameRegion, headerCandidateRegions[i]);
-                g.FillRectangle(cvc.FillCandidateBrush, headerCandidateRegions[i]);
-
-                g.DrawRectangle(cvc.FrameRegion, layout.PageBackRegion[i]);
-                g.FillRectangle(cvc.FillCandidateBrush, layout.PageBackRegion[i]);
-
-                g.DrawRectangle(cvc.FrameRegion, layout.PageNextRegion[i]);
-                g.FillRectangle(cvc.FillCandidateBrush, layout.PageNextRegion[i]);
-
-                g.DrawRectangle(cvc.FrameRow, layout.RowRegion[i]);
-
-                
-            }
-
-            for (int i = 0; i < candidateRegions.Count; i++)
-            {
-                g.DrawRectangle(cvc.FrameRegion, candidateRegions[i]);
-                g.FillRectangle(cvc.FillCandidateBrush, candidateRegions[i]);
             }
 
         }

@@ -37,11 +37,11 @@ namespace SolnoVel
         }
 
         /// <summary>
-        /// Lookup and conversion failures are logged here rather than thrown.
+        /// Lookup and conversion failures are logged here rather than thrown, and null is returned.
         /// </summary>
         public Delegate Invoke(String APIName,Type t)
         {
-            object APIObj=new object();
+            object APIObj=null;
             try
             {
                 IntPtr api=GetProcAddress(hLib,APIName);

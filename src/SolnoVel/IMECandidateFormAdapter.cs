@@ -91,6 +91,7 @@ namespace SolnoVel
             this.BackColor = System.Drawing.Color.White;
             this.ClientSize = new System.Drawing.Size(0, 0); 
             this.Name = "IMECandidateForm";
+            this.ResumeLayout(false);
         }
         #endregion
 
@@ -391,9 +392,9 @@ namespace SolnoVel
                 newY = newY - Height - m_compHeight;
             }
 
-            if (newY > currentScreen.WorkingArea.Height)
+            if (newY > currentScreen.WorkingArea.Bottom)
             {
-                newY = 0; 
+                newY = currentScreen.WorkingArea.Top;
             }
 
             Point returnLocation = UtilFuncs.DuckScreenBoundry(this, new Point(x, newY));

@@ -119,6 +119,7 @@ namespace SolnoVel
         {
             this.components = new System.ComponentModel.Container();
             this.m_cmModule = new System.Windows.Forms.ContextMenu();
+            this.m_cmModule.Collapse += new System.EventHandler(this.ContextMenuStrip_MouseLeave);
             this.m_cmUtil = new System.Windows.Forms.ContextMenu();
             this.m_cmExpressType = new System.Windows.Forms.ContextMenu();
             this.m_pnBody = new SolnoVel.GOWidgets.GOWPanel(this.components);
@@ -385,7 +386,7 @@ namespace SolnoVel
 
    
         public bool IsStatusMenuVisible() {
-            return m_btPref.ContextMenuStrip.Visible;
+            return m_btPref.ContextMenuStrip != null && m_btPref.ContextMenuStrip.Visible;
         }
 
         /// <summary>
@@ -394,7 +395,7 @@ namespace SolnoVel
         public void HideStatusMenus() {
             SyncInvokeUIMethod("HideStatusMenus", delegate() {
                 
-                m_btPref.ContextMenuStrip.Hide();
+                if (m_btPref.ContextMenuStrip != null) m_btPref.ContextMenuStrip.Hide();
 
             });
         }
@@ -866,45 +867,46 @@ namespace SolnoVel
 
         private void OpenGoing9CINManager() {
             ReloadGoing9BeforeStartsAnExternalTool();
-            using (Process cinProcess = new Process()) {
-                cinProcess.StartInfo.FileName = Path.Combine(m_baseDir, "Go9CINManager.exe");
-                cinProcess.StartInfo.WorkingDirectory =  m_baseDir;
-                try {
-                    cinProcess.Start();
-                } catch (Exception) {
-                    return;
-                }
-                cinProcess.Exited += (object sender, EventArgs e) => { ReloadGoing9AfterAnExternalToolExits(cinProcess); };
+            Process cinProcess = new Process();
+            cinProcess.StartInfo.FileName = Path.Combine(m_baseDir, "Go9CINManager.exe");
+            cinProcess.StartInfo.WorkingDirectory =  m_baseDir;
+            cinProcess.EnableRaisingEvents = true;
+            try {
+                cinProcess.Start();
+            } catch (Exception) {
+                return;
             }
+            cinProcess.Exited += (object sender, EventArgs e) => { ReloadGoing9AfterAnExternalToolExits(cinProcess); };
         }
 
         private void OpenGoing9DicEditor(string arg) {
             // The kernel reloads before the tool starts and again when it exits, so the kernel and
             // the tool each see the other's saved data.
             ReloadGoing9BeforeStartsAnExternalTool();
-            using (Process dicEditorProcess = new Process()) {
-                dicEditorProcess.StartInfo.FileName = Path.Combine(m_baseDir, "Chasew4UserDicEditor.exe");
-                dicEditorProcess.StartInfo.WorkingDirectory = m_baseDir;
-                dicEditorProcess.StartInfo.Arguments = arg;
+            // The process object lives until the tool exits; the exit handler releases it.
+            Process dicEditorProcess = new Process();
+            dicEditorProcess.StartInfo.FileName = Path.Combine(m_baseDir, "Chasew4UserDicEditor.exe");
+            dicEditorProcess.StartInfo.WorkingDirectory = m_baseDir;
+            dicEditorProcess.StartInfo.Arguments = arg;
+            dicEditorProcess.EnableRaisingEvents = true;
 
-                try {
-                    dicEditorProcess.Start();
-                } catch (Exception) {
-                    return;
-                }
-                dicEditorProcess.Exited += (object sender, EventArgs e) => { ReloadGoing9AfterAnExternalToolExits(dicEditorProcess); };
+            try {
+                dicEditorProcess.Start();
+            } catch (Exception) {
+                return;
             }
+            dicEditorProcess.Exited += (object sender, EventArgs e) => { ReloadGoing9AfterAnExternalToolExits(dicEditorProcess); };
         }
 
         private void OpenGoing9SearchTypingDB() {
             ReloadGoing9BeforeStartsAnExternalTool();
-            using (Process searchTypingProcess = new Process()) {
-                searchTypingProcess.StartInfo.FileName = Path.Combine(m_baseDir, "GOPAD.EXE");
-                searchTypingProcess.StartInfo.WorkingDirectory =  m_baseDir;
+            Process searchTypingProcess = new Process();
+            searchTypingProcess.StartInfo.FileName = Path.Combine(m_baseDir, "GOPAD.EXE");
+            searchTypingProcess.StartInfo.WorkingDirectory =  m_baseDir;
+            searchTypingProcess.EnableRaisingEvents = true;
 
-                searchTypingProcess.Start();
-                searchTypingProcess.Exited += (object sender, EventArgs e) => { ReloadGoing9AfterAnExternalToolExits(searchTypingProcess); };
-            }
+            searchTypingProcess.Start();
+            searchTypingProcess.Exited += (object sender, EventArgs e) => { ReloadGoing9AfterAnExternalToolExits(searchTypingProcess); };
         }
 
         private void OpenMonitorStatus() {
@@ -949,6 +951,7 @@ namespace SolnoVel
             if (key1 == null) 
                 return ("IEXPLORE.EXE");
             string app = key1.GetValue("", "IEXPLORE.EXE").ToString();
+            key1.Close();
             return (app);
         }
 
@@ -1111,7 +1114,8 @@ namespace SolnoVel
                 else {
                     try {
                         ChangeStatusBarTipStatus(false);
-                        this.m_btInputMethodType.ContextMenuStrip.Show(this.m_btInputMethodType, new Point(0, this.m_btInputMethodType.Width));
+                        // The input-method menu is built as a click on its own button builds it.
+                        buttonMenu_MouseUp(sender, e);
                     } catch {
                     }
                 }

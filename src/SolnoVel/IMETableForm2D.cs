@@ -470,7 +470,7 @@ namespace SolnoVel
 
         /// <summary>
         /// Builds one ListViewItem per full group of nine terms and records each caption for the
-        /// test dump. On any exception the error is logged and null is returned.
+        /// test dump. On any exception the error is logged and the rows built so far are returned.
         /// </summary>
         private List<ListViewItem> CreateNewLViewItemCollection()
         {
@@ -538,7 +538,7 @@ namespace SolnoVel
                 CSharpShareCode.FileLogController.WriteToErrLog("SetTableContent", ex);
             }
 
-            return null;
+            return lvItemCollection;
         }
 
         private ListViewItem AddListViewSubItem(ListViewItem lvItem, string itemText)

@@ -308,12 +308,11 @@ namespace SolnoVel
         {
             c.rows = c.candidateTerm.Count + 1;
             // Without an index region or keys, terms are labelled 1 to 9 and then 0. Ten
-            // characters cover at most ten terms; an eleventh throws out of DeserializeFromXML,
-            // since this runs outside the try.
+            // characters cover at most ten terms; later terms get no label.
             if (!c.containsIndexRegion && c.index.Count == 0)
             {
                 string indices = "1234567890";
-                for (int i = 0; i < c.candidateTerm.Count; i++)
+                for (int i = 0; i < c.candidateTerm.Count && i < indices.Length; i++)
                 {
                     c.index.Add(indices[i].ToString());
                 }

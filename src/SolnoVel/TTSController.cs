@@ -192,9 +192,9 @@ namespace SolnoVel {
 				SetTTSOnOff(false);
 			}
 
-			// With no saved values, rest, freq and echo are 0, 50 and 0.
+			// With no saved values, rest, freq, echo and voice type are 0, 50, 0 and 0.
 			govoc_setParam(m_setTTSRest, m_setTTSFreq, m_setTTSEcho);
-			govoc_setVoiceType(119);
+			govoc_setVoiceType(m_setTTSVoiceType);
 		}
 
 		private void GoingKernel_WordCompleteEvent(string word, string pingYing) {

@@ -79,10 +79,8 @@ namespace SolnoVel
             {
                 // For example, bottom 1040 and height 60 give Y = 1040 - 60 - 4 = 976.
                 newLocation.Y = screens.GetWorkingArea(location).Bottom - formSize.Height - AVOID_TOO_LOW;
-                // Compares against the area height, not its bottom, so on a screen placed below
-                // another this can send Y to 0.
-                if (newLocation.Y > screens.GetWorkingArea(location).Height)
-                    newLocation.Y = 0;
+                if (newLocation.Y > screens.GetWorkingArea(location).Bottom)
+                    newLocation.Y = screens.GetWorkingArea(location).Top;
             }
             if (newLocation.X < screens.GetWorkingArea(location).Left)
             {
@@ -238,8 +236,8 @@ namespace SolnoVel
             else if (newLocation.Y + formSize.Height > screens.GetWorkingArea(location).Bottom)
             {
                 newLocation.Y = newLocation.Y - formSize.Height - compHeight;
-                if (newLocation.Y > screens.GetWorkingArea(location).Height)
-                    newLocation.Y = 0;
+                if (newLocation.Y > screens.GetWorkingArea(location).Bottom)
+                    newLocation.Y = screens.GetWorkingArea(location).Top;
             }
             if (newLocation.X < screens.GetWorkingArea(location).Left)
             {
@@ -495,19 +493,20 @@ namespace SolnoVel
         }
 
         /// <summary>
-        /// Only the handlers listed here are detached; the rest added at registration stay
-        /// attached.
+        /// Each of these detaches the handlers that the matching Register method attached.
         /// </summary>
-        private void CancelRegOneDCandidateForm(IGoingForm oneDCandidateForm)
+        private void CancelRegOneDCandidateForm(ICandidateForm oneDCandidateForm)
         {
             oneDCandidateForm.BeforeShow -= new BeforeShowDelegate(this.OneDCandidateForm_BeforeShow);
             oneDCandidateForm.OnRequestSetLocation -= new RequestSetLocationDelegate(this.OneDCandidateForm_OnRequestSetLocation);
+            oneDCandidateForm.OnRequestSetLocationWithoutParams -= new RequestSetLocationWithoutParamsDelegate(this.RelocateOneDCandidateFormBasedOnCompositionForm);
         }
 
-        private void CancelRegTwoDCandidateForm(IGoingForm twoDCandidateForm)
+        private void CancelRegTwoDCandidateForm(ICandidateForm twoDCandidateForm)
         {
             twoDCandidateForm.BeforeShow -= new BeforeShowDelegate(this.TwoDCandidateForm_BeforeShow);
             twoDCandidateForm.OnRequestSetLocation -= new RequestSetLocationDelegate(this.TwoDCandidateForm_OnRequestSetLocation);
+            twoDCandidateForm.OnRequestSetLocationWithoutParams -= new RequestSetLocationWithoutParamsDelegate(this.TwoDCandidateForm_OnRequestSetLocationWithoutParams);
         }
 
         private void CancelRegCompositionForm(IGoingForm compositionForm)
@@ -522,6 +521,7 @@ namespace SolnoVel
             statusForm.OnRequestSetLocation -= new RequestSetLocationDelegate(this.StatusForm_OnRequestSetLocation);
             statusForm.OnMoveCompleted -= new MoveCompletedDelegate(this.StatusForm_OnMoveCompleted);
             m_statusForm.SizeChanged -= new EventHandler(m_statusForm_SizeChanged);
+            statusForm.VisibleChanged -= new EventHandler(m_statusForm_VisibleChanged);
         }
 
 

@@ -45,6 +45,10 @@ namespace SolnoVel.Tests
             Candidates numbered = Candidates.DeserializeFromXML("<Candidates><ContainsIndexRegion>false</ContainsIndexRegion>" +
                 "<CurrentItemIndex>0</CurrentItemIndex><Category><T>x</T><T>y</T></Category></Candidates>");
             Assert.Equal(new[] { "1", "2" }, numbered.index);
+            Candidates eleven = Candidates.DeserializeFromXML("<Candidates><ContainsIndexRegion>false</ContainsIndexRegion>" +
+                "<CurrentItemIndex>0</CurrentItemIndex><Category>" + string.Concat(Enumerable.Repeat("<T>x</T>", 11)) + "</Category></Candidates>");
+            Assert.Equal(11, eleven.candidateTerm.Count);
+            Assert.Equal("1234567890".Select(c => c.ToString()), eleven.index);
         }
 
         [Fact]

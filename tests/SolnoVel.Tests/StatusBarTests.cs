@@ -51,6 +51,21 @@ namespace SolnoVel.Tests
                 Ui.Mouse(Ui.Field<GOWButton>(form, "m_btZhEn"), "OnMouseUp");
                 Assert.Equal(new[] { "G9ChineseOrEnglishModeByMouse 0 0" }, engine.Messages);
                 Assert.Equal("English", Ui.Field<GOWButton>(form, "m_btZhEn").Mode);
+
+                // A right click opens the input-method menu with the bar's tool tips off, and
+                // they come back when the menu closes.
+                ToolTip tips = Ui.Field<ToolTip>(form, "toolTip1");
+                bool? tipsWhileOpen = null;
+                Ui.WhileModal(form, () =>
+                {
+                    tipsWhileOpen = tips.Active;
+                    Ui.CloseMenu(Ui.Field<ContextMenu>(form, "m_cmModule"));
+                });
+                Ui.Mouse(Ui.Field<GOWButton>(form, "m_btZhEn"), "OnMouseUp", button: MouseButtons.Right);
+                Application.DoEvents();
+                Assert.False(tipsWhileOpen);
+                Assert.True(tips.Active);
+                Assert.False(form.IsStatusMenuVisible());
             }
         }
 
@@ -184,8 +199,11 @@ namespace SolnoVel.Tests
         public void PreferenceTools_StartTheExternalProgramsWithTheirArguments()
         {
             File.Delete(Path.Combine(UiFixture.UserDataDir, "ExternalTool.log"));
+            int reloads = 0;
+            FunKernelReloadedEvent countReload = cfg => Interlocked.Increment(ref reloads);
             using (IMEStatusForm form = Ui.StartStatusForm(new EngineDouble(Ui.Chasew(), Ui.English())))
             {
+                GoingKernel.Instance.KernelReloadedEvent += countReload;
                 ContextMenu menu = Ui.Field<ContextMenu>(form, "m_cmUtil");
                 string[] tools = { "(&D) 詞庫編輯", "(&R) 略語庫編輯", "匯入隨身包\tCtrl+Alt+I", "匯出隨身包\tCtrl+Alt+O", "線上更新", "MonitorStatus" };
                 foreach (string caption in tools)
@@ -193,7 +211,16 @@ namespace SolnoVel.Tests
                     menu.MenuItems.Cast<MenuItem>().Single(item => item.Text == caption).PerformClick();
                     WaitForToolLog(System.Array.IndexOf(tools, caption) + 1);
                 }
+                // The dictionary editor reloads the kernel before it starts and again when it exits.
+                Stopwatch watch = Stopwatch.StartNew();
+                while (watch.ElapsedMilliseconds < 30000 && reloads < 8)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+                GoingKernel.Instance.KernelReloadedEvent -= countReload;
             }
+            Assert.Equal(8, reloads);
             Assert.Equal(new[] {
                 "Chasew4UserDicEditor.exe 0", "Chasew4UserDicEditor.exe 1", "Chasew4UserDicEditor.exe 0 ImportPersonalPack",
                 "Chasew4UserDicEditor.exe 0 ExportPersonalPack", "Chasew_ProductUpdateCaller.exe /force",

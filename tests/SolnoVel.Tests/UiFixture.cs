@@ -136,10 +136,10 @@ namespace SolnoVel.Tests
         /// <summary>
         /// Raises a control's mouse event the way a click does.
         /// </summary>
-        public static void Mouse(Control control, string onEvent, int x = 1, int y = 1)
+        public static void Mouse(Control control, string onEvent, int x = 1, int y = 1, MouseButtons button = MouseButtons.Left)
         {
             typeof(Control).GetMethod(onEvent, BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+                .Invoke(control, new object[] { new MouseEventArgs(button, 1, x, y, 0) });
         }
 
         /// <summary>
