@@ -181,7 +181,7 @@ namespace SolnoVel
             this.m_btHalfOrFullwidth.Size = new System.Drawing.Size(27, 27);
             this.m_btHalfOrFullwidth.TabIndex = 0;
             this.m_btHalfOrFullwidth.UseVisualStyleBackColor = false;
-            this.m_btHalfOrFullwidth.MouseUp += new System.Windows.Forms.MouseEventHandler(this.buttonEngFuHa_MouseUp);
+            this.m_btHalfOrFullwidth.MouseUp += new System.Windows.Forms.MouseEventHandler(this.buttonHalfOrFullwidth_MouseUp);
             // 
             // m_btInputMethodType
             // 
@@ -557,7 +557,7 @@ namespace SolnoVel
             m_btInputMethodType.Padding = new Padding(0, 0, 1, 0);
         }
 
-        private string PUSSYButtonInfo(ref GOWButton ref_bt) {
+        private string GetButtonDumpInfo(ref GOWButton ref_bt) {
             Point bPoint = ref_bt.PointToScreen(new Point(0, 0));
             // Returns handle, screen X, screen Y, width, height and visibility, comma separated.
             // Example: a 27x28 button at screen (300,500) gives "handle,300,500,27,28,True".
@@ -1107,7 +1107,7 @@ namespace SolnoVel
         }
 
         private void buttonZhEn_MouseUp(object sender, MouseEventArgs e) {
-            SyncInvokeUIMethod("buttonHalfOrFullwidth_MouseUp", delegate() {
+            SyncInvokeUIMethod("buttonZhEn_MouseUp", delegate() {
                 if (e.Button == System.Windows.Forms.MouseButtons.Left) {
                     this.m_goingKernel.ToggleChineseOrEnglishMode();
                 }
@@ -1147,7 +1147,7 @@ namespace SolnoVel
             this.m_btShortCode.ContextMenu.Show(this.m_btShortCode, new Point(0, this.m_btShortCode.Bottom));
         }
 
-        private void buttonEngFuHa_MouseUp(object sender, MouseEventArgs e) {
+        private void buttonHalfOrFullwidth_MouseUp(object sender, MouseEventArgs e) {
             SyncInvokeUIMethod("buttonHalfOrFullwidth_MouseUp", delegate() {
                 this.m_goingKernel.ChangeHalforWidthMode();
             });

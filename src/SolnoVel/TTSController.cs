@@ -49,7 +49,7 @@ namespace SolnoVel {
 		private static GOVOC_setVoiceType govoc_setVoiceType;
 		private static GOVOC_setParam govoc_setParam;
 		private static GOVOC_break govoc_break;
-		private static GOVOC_isStop govc_isStop;
+		private static GOVOC_isStop govoc_isStop;
 
 		public TTSController() {
 			dll = new DllInvoke(GoingKernel.GetInstallDirFromKernel() + @"\govc32sc.dll");
@@ -73,7 +73,7 @@ namespace SolnoVel {
 			govoc_break = (GOVOC_break)dll.Invoke("GOVOC_break", typeof(GOVOC_break));
 			govoc_setVoiceType = (GOVOC_setVoiceType)dll.Invoke("GOVOC_setVoiceType", typeof(GOVOC_setVoiceType));
 			govoc_setParam = (GOVOC_setParam)dll.Invoke("GOVOC_setParam", typeof(GOVOC_setParam));
-			govc_isStop = (GOVOC_isStop)dll.Invoke("GOVOC_isStop", typeof(GOVOC_isStop));
+			govoc_isStop = (GOVOC_isStop)dll.Invoke("GOVOC_isStop", typeof(GOVOC_isStop));
 
 			// GOVOC_setPath always gets the install directory with exactly one trailing separator.
 			// For example, "C:\X" becomes "C:\X\" and "C:\X\" is passed unchanged.
@@ -147,7 +147,7 @@ namespace SolnoVel {
 		}
 
 		public bool IsStop() {
-			return govc_isStop();
+			return govoc_isStop();
 		}
 
 		private void GoingKernel_TTSOnOffChangedEvent(bool isTTSOn) {
