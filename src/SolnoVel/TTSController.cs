@@ -16,7 +16,7 @@ namespace SolnoVel {
 		private const string CONST_ENABLE_TOOLBAR_TTS_DEFAULTVALUE = "0";
 
 		private int m_setTTSRest;
-		private int m_setTTSFreq = 50;
+		private int m_setTTSFreq = CONST_TTS_FREQ_DEFAULTVALUE;
 		private int m_setTTSEcho;
 		private int m_setTTSVoiceType;
 		private bool m_enableTypingTTS = true;

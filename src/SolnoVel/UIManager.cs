@@ -75,7 +75,7 @@ namespace SolnoVel
             {
                 newLocation.Y = screens.GetWorkingArea(location).Top;
             }
-            else if (newLocation.Y + formSize.Height > screens.GetWorkingArea(location).Bottom - 4) // avoid too low
+            else if (newLocation.Y + formSize.Height > screens.GetWorkingArea(location).Bottom - AVOID_TOO_LOW) // avoid too low
             {
                 // For example, bottom 1040 and height 60 give Y = 1040 - 60 - 4 = 976.
                 newLocation.Y = screens.GetWorkingArea(location).Bottom - formSize.Height - AVOID_TOO_LOW;
