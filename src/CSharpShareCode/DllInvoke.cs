@@ -35,12 +35,12 @@ namespace CSharpShareCode
         public Delegate Invoke(String APIName, Type t)
         {
 
-            Object API = null;
+            Delegate API = null;
             try
             {
                 IntPtr api = GetProcAddress(hLib, APIName);
                 // Throws when GetProcAddress returned zero for a missing export.
-                API = (Object)Marshal.GetDelegateForFunctionPointer(api, t);
+                API = Marshal.GetDelegateForFunctionPointer(api, t);
 
 
                
@@ -53,7 +53,7 @@ namespace CSharpShareCode
             }
             // Null when lookup or conversion failed; the failure is only logged, so callers must
             // check before calling.
-            return (Delegate)API;
+            return API;
            
         }
         public void Dispose()

@@ -39,7 +39,7 @@ namespace CSharpShareCode {
                 // Opens the subkey relative to the predefined root named by m_hKey; only the four
                 // roots in RegistryHKEY are accepted, any other key throws and ends the thread
                 // with the error logged.
-                GOING.Win32.RegOpenKeyEx(new IntPtr((int)(long)this.Convert2RegistryHKEY(this.m_hKey)), this.m_subKey, 0, (int)(RegistryRights.ReadPermissions | RegistryRights.QueryValues | RegistryRights.Notify), out hKey);
+                GOING.Win32.RegOpenKeyEx(new IntPtr((int)this.Convert2RegistryHKEY(this.m_hKey)), this.m_subKey, 0, (int)(RegistryRights.ReadPermissions | RegistryRights.QueryValues | RegistryRights.Notify), out hKey);
                 while (!this.m_abort) {
                     // The notification is one-shot, so it is re-armed on every pass; asynchronous
                     // mode signals eventNotify instead of blocking.

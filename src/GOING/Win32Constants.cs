@@ -66,8 +66,8 @@ namespace GOING
 
     public enum WndInsertAfter : uint
     {
-        HWND_TOPMOST = (uint)0xFFFFFFFF,
-        HWND_TOP = (uint)0
+        HWND_TOPMOST = 0xFFFFFFFF,
+        HWND_TOP = 0
     }
 
     /// <summary>

@@ -30,7 +30,7 @@ namespace OVPreferences
         public static Dictionary<String, T> AddCtrlStringMapping(Dictionary<String, T> source,
                String mapName, T ctrlObject)
         {
-            Dictionary<String, T> returnValue = new Dictionary<String, T>();
+            Dictionary<String, T> returnValue;
             if (source == null)
                 returnValue = new Dictionary<String, T>();
             else
@@ -43,7 +43,7 @@ namespace OVPreferences
             Dictionary<String, T> skipList,
             String mapName, T ctrlObject)
         {
-            Dictionary<String, T> returnValue = new Dictionary<String, T>();
+            Dictionary<String, T> returnValue;
             if (skipList == null)
                 returnValue = new Dictionary<String, T>();
             else
@@ -114,9 +114,8 @@ namespace OVPreferences
 
             foreach (String imItem in quickKeyIMs.Split(','))
             {
-                String imName = imItem;
                 T ctrlObj;
-                if (!imMapping.TryGetValue(imName, out ctrlObj))
+                if (!imMapping.TryGetValue(imItem, out ctrlObj))
                     break;
                 if (ctrlObj is CheckBox)
                     (ctrlObj as CheckBox).Checked = false;

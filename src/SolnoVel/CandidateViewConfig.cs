@@ -19,10 +19,9 @@ namespace SolnoVel
         public Font TxtFont = new Font("PMingLiU", 12, GraphicsUnit.Point);
 		public Font TxtHighLightFont {
 			get {
-				FontStyle fs = FontStyle.Bold;
 				// A new Font is created on every read. It is built from _txtFont, not from
 				// TxtFont, so font size changes made through SetDisplayFontSize do not reach it.
-				return new Font(_txtFont, fs);
+				return new Font(_txtFont, FontStyle.Bold);
 			}
 		}
 		
@@ -141,9 +140,9 @@ namespace SolnoVel
 					
 					// The Yello scheme uses instance brushes instead of shared system brushes, so
 					// they belong to this config.
-					this.HighlightBrush = (SolidBrush)_sbSelectColor;
-					this.IndexBrush = (SolidBrush)_sbYelloBackColor;
-					this.CandidateBrush = (SolidBrush)_sbYelloBackColor;
+					this.HighlightBrush = _sbSelectColor;
+					this.IndexBrush = _sbYelloBackColor;
+					this.CandidateBrush = _sbYelloBackColor;
 					this.FrameMainPen = new Pen(Color.Black, 0);
 					this.FrameRowPen = new Pen(Color.Black, 0);
 					this.FrameColumnPen = new Pen(Color.Black, 0);

@@ -41,7 +41,7 @@ namespace SolnoVel
         /// </summary>
         public Delegate Invoke(String APIName,Type t)
         {
-            object APIObj=null;
+            Delegate APIObj=null;
             try
             {
                 IntPtr api=GetProcAddress(hLib,APIName);
@@ -52,7 +52,7 @@ namespace SolnoVel
                 ErrorLogController.WriteToHiddenSysErrLog("StatusForm Calling govc32sc.dll - " + APIName, ex);
             }
 
-            return (Delegate)APIObj;
+            return APIObj;
         }
     }
 }

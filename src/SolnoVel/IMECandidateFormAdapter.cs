@@ -275,16 +275,14 @@ namespace SolnoVel
                 Point screenPosition = PreventShaking(new Point(rawX, rawY));
                 rawX = screenPosition.X;
                 rawY = screenPosition.Y;
-                Point location = new Point();
-
                 m_compHeight = compHeight;
 
                 m_originalCandiateLocation.X = rawX;
                 m_originalCandiateLocation.Y = rawY;
-                location = duckScreenBoundry(m_originalCandiateLocation.X, m_originalCandiateLocation.Y);
+                Point location = duckScreenBoundry(m_originalCandiateLocation.X, m_originalCandiateLocation.Y);
 
-                Location = new Point(location.X, location.Y);
-                m_1DForm.Location = new Point(location.X, location.Y);
+                Location = location;
+                m_1DForm.Location = location;
 
                 ResumeLayout(false);
                 PerformLayout();
@@ -397,9 +395,7 @@ namespace SolnoVel
                 newY = currentScreen.WorkingArea.Top;
             }
 
-            Point returnLocation = UtilFuncs.DuckScreenBoundry(this, new Point(x, newY));
-
-            return returnLocation;
+            return UtilFuncs.DuckScreenBoundry(this, new Point(x, newY));
         }
 
         #region Appearance Setting Functions

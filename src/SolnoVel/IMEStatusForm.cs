@@ -569,16 +569,15 @@ namespace SolnoVel
             Graphics g = CreateGraphics();
 
             string chineseText = "測";
-            int toUseFontSize = Convert.ToInt32(fontSize);
-            Font font = new Font("PMingLiU", float.Parse(toUseFontSize.ToString()), GraphicsUnit.Point);
+            Font font = new Font("PMingLiU", fontSize, GraphicsUnit.Point);
             // calculate the text size with the given text
-            Size proposedSize = new Size(Math.Abs(toUseFontSize) * chineseText.Length, Math.Abs(toUseFontSize));
+            Size proposedSize = new Size(Math.Abs(fontSize) * chineseText.Length, Math.Abs(fontSize));
             TextFormatFlags flags = TextFormatFlags.Default;
             Size textSize = TextRenderer.MeasureText(g, chineseText, font, proposedSize, flags);
             // Gives how many wide characters of the given point size fit across the primary
             // screen. Example: a 1920-pixel screen and a glyph measured 32 pixels wide gives 60,
             // which is capped to 16.
-            int maxBufferLength = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Width / textSize.Width);
+            int maxBufferLength = Screen.PrimaryScreen.Bounds.Width / textSize.Width;
 
             // The result never exceeds 16. A very large font can make it 0.
             if (maxBufferLength > 16) {
@@ -931,8 +930,7 @@ namespace SolnoVel
                     toolProcess.Dispose();
                     toolProcess = null;
                 }
-                catch (Exception exp) {
-                    string errMsg = exp.Message;
+                catch (Exception) {
                 }
             }
             m_goingKernel.Reload();

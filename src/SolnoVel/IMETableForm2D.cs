@@ -463,7 +463,7 @@ namespace SolnoVel
             }
             else
             {
-                ApplyXmlAppearanceSetting(oldCount == imeListView1.Items.Count ? false : true);
+                ApplyXmlAppearanceSetting(oldCount != imeListView1.Items.Count);
             }
             imeListView1.EndUpdate();
         }
@@ -543,11 +543,9 @@ namespace SolnoVel
 
         private ListViewItem AddListViewSubItem(ListViewItem lvItem, string itemText)
         {
-            ListViewItem lvItemTmpRef = lvItem;
+            lvItem.SubItems.Add(itemText, m_listViewForeColor, m_listViewItemBackColor, imeListView1.Font);
 
-            lvItemTmpRef.SubItems.Add(itemText, m_listViewForeColor, m_listViewItemBackColor, imeListView1.Font);
-
-            return lvItemTmpRef;
+            return lvItem;
         }
 
         private void Selected(int index)

@@ -181,13 +181,9 @@ namespace SolnoVel
 
             // The caret point passed in is overridden: the candidate form aligns with the
             // composition form's left edge, not the caret.
-            Point t = PreventShaking(new Point(m_compositionForm.Location.X, m_compositionForm.Location.Y + m_compositionForm.Size.Height));
-            caretLocation.X = t.X;
-            caretLocation.Y = t.Y;
+            caretLocation = PreventShaking(new Point(m_compositionForm.Location.X, m_compositionForm.Location.Y + m_compositionForm.Size.Height));
 
-            Point newLocation;
-            newLocation = default(Point);
-            newLocation = dockScreenBoundry_CandidateForm(caretLocation, compHeight, m_screens, m_oneDCandidateForm.Size);
+            Point newLocation = dockScreenBoundry_CandidateForm(caretLocation, compHeight, m_screens, m_oneDCandidateForm.Size);
 
             m_oneDCandidateForm.SetLocation(newLocation);
         }

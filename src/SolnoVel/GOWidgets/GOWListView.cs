@@ -70,12 +70,11 @@ namespace SolnoVel.GOWidgets
                 case 0x202: // WM_LBUTTONUP
                     int iLow;
                     int iHigh;
-                    IntPtr location = m.LParam;
 
                     // lParam packs client coordinates: 0x00320014 gives x 20 (low word), y 50
                     // (high word).
-                    iLow = location.ToInt32() & 0xffff;
-                    iHigh = (int)((int)m.LParam) >> 16;                            
+                    iLow = m.LParam.ToInt32() & 0xffff;
+                    iHigh = (int)m.LParam >> 16;                            
                     MouseEventArgs mea = new MouseEventArgs(MouseButtons.Left, 1, iLow, iHigh, 0);
                     m_isLButtonUpHandled = true;
                     if (CandidateMouseUpEvent != null)
@@ -171,18 +170,13 @@ namespace SolnoVel.GOWidgets
 
         protected override void Dispose(bool disposing)
         {
-            MethodInvoker DisposeDelegate = null;
             // Disposal from another thread is marshalled to the UI thread; failures from a
             // finished UI thread are ignored.
             if (this.InvokeRequired)
             {
                 try
                 {
-                    if (DisposeDelegate == null)
-                    {
-                        DisposeDelegate = delegate { Dispose(disposing); };
-                    }
-                    Invoke(DisposeDelegate);
+                    Invoke(new MethodInvoker(delegate { Dispose(disposing); }));
                 }
                 catch (InvalidAsynchronousStateException)
                 {
